@@ -216,18 +216,16 @@ public class MainController : MonoBehaviour {
 			}
 			SoundManager.instance.Play ("flip", false, true);
 			allBottles[allBottles.Count-1].bottle.GetComponent<Rigidbody>().isKinematic = false;
-			// The platform's height (0 to 0.3) truncates to index 0 here, so rotation speed always
-			// uses the first entry.
-			allBottles[allBottles.Count-1].speed = allPrefs[choose-1].rotationSpeed[(int)platform.transform.position.y];
+			// The height times 10 gives an index from 0 to 3. For example, a height of 0.2 gives
+			// index 2. The float product can truncate one step lower.
+			int ind =(int)((platform.transform.position.y)*10);
+			allBottles[allBottles.Count-1].speed = allPrefs[choose-1].rotationSpeed[ind];
 			float vectorMoveAdd = Mathf.Abs (SwipeManager.currentSwipe.x);
 			// Strong sideways swipes get an extra upward boost. For example, x = 0.6 adds 1.05.
 			if (vectorMoveAdd >= 0.5) {
 				vectorMoveAdd *= 1.75f;
 			}
 			Debug.Log (SwipeManager.currentSwipe.x);
-			// The height times 10 gives an index from 0 to 3. For example, a height of 0.2 gives
-			// index 2. The float product can truncate one step lower.
-			int ind =(int)((platform.transform.position.y)*10);
 			allBottles[allBottles.Count-1].bottle.GetComponent<Rigidbody>().AddForce (new Vector3(SwipeManager.currentSwipe.x, SwipeManager.currentSwipe.y*allPrefs[choose-1].flipSpeed[ind]+ vectorMoveAdd, 1.5f), ForceMode.VelocityChange);
 		} else if (SwipeManager.swipeDirection == Swipe.Down) {
 		} else if (SwipeManager.swipeDirection == Swipe.Left) {

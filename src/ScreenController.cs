@@ -36,6 +36,10 @@ public class ScreenController : MonoBehaviour {
 		instance = this;
 	}
 
+	void Start () {
+		StartCoroutine (waitStart ());
+	}
+
 	IEnumerator waitStart()
 	{
 		// Waits one frame so other scripts' Awake and Start have run before the text is looked up
