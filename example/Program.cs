@@ -136,7 +136,7 @@ public class Scene {
 		return float.Parse (word, CultureInfo.InvariantCulture);
 	}
 
-	public string Describe () {
+	string Describe () {
 		IEnumerable<string> shown = new[] { startScreen, chooseMenu, gameMenu, tutorMenu, shareMenu, popup }.Where (g => g.activeInHierarchy).Select (g => g.name);
 		IEnumerable<int> locks = new[] { 3, 4, 6 }.Where (n => SFun.getChildGameObject (chooseMenu, "choose" + n + "_lock").activeSelf);
 		GameObject counter = SFun.getChildGameObject (gameMenu, "count");

@@ -102,12 +102,10 @@ namespace UnityEngine {
 		}
 
 		internal void Notify (bool enabled) {
-			foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour> ().ToList ()) {
-				if (enabled) {
-					Host.Wake (behaviour);
-				} else {
-					behaviour.Send ("OnDisable");
-				}
+			if (enabled) {
+				components.OfType<MonoBehaviour> ().ToList ().ForEach (Host.Wake);
+			} else {
+				Send ("OnDisable");
 			}
 		}
 
@@ -289,7 +287,7 @@ namespace UnityEngine {
 
 		static void Each (string message) {
 			foreach (MonoBehaviour behaviour in Active<MonoBehaviour> ()) {
-				if (behaviour.started && !behaviour.destroyed && behaviour.gameObject.activeInHierarchy) {
+				if (behaviour.started && behaviour.gameObject.activeInHierarchy) {
 					behaviour.Send (message);
 				}
 			}

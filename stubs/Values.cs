@@ -49,7 +49,7 @@ namespace UnityEngine {
 		public Vector2 normalized {
 			get {
 				float length = (float)Math.Sqrt (x * x + y * y);
-				return length > 0 ? new Vector2 (x / length, y / length) : new Vector2 (0, 0);
+				return new Vector2 (x / length, y / length);
 			}
 		}
 	}
