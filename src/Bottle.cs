@@ -44,12 +44,15 @@ public class Bottle : MonoBehaviour {
 		if (transform.position.y < -1.2f && gameObject != null) {
 			MainController.GetInstance().CheckLoose();
 			Destroy (gameObject);
+			enabled = false;
 		}
 		// Constraints only become None after touching wood, so a bottle that settles there (speed
-		// at most 0.01) counts as a win. Destroying it keeps the check from running again.
+		// at most 0.01) counts as a win. Destroy waits for the end of the frame, so disabling it keeps
+		// the check from running again in the frame's further fixed steps.
 		if (GetComponent<Rigidbody>().constraints == RigidbodyConstraints.None && GetComponent<Rigidbody>().velocity.magnitude <= 0.01f) {
 			MainController.GetInstance ().CheckWin ();
 			Destroy (gameObject);
+			enabled = false;
 		}
 	}
 }

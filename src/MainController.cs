@@ -366,6 +366,7 @@ public class MainController : MonoBehaviour {
 		yield return new WaitForEndOfFrame ();
 		float shareWidth = Screen.width;
 		float shareHeight = Screen.height*0.9f;
+		Destroy (tex);
 		tex = new Texture2D(
 			(int)shareWidth,
 			(int)shareHeight,

@@ -12,9 +12,13 @@ namespace UnityEngine {
 		public string name;
 		internal bool destroyed;
 
-		// Carried out at the end of the frame, as in Unity.
+		// A game object goes at the end of the frame, as in Unity; a texture at once.
 		public static void Destroy (Object obj) {
-			Host.destroyQueue.Add ((GameObject)obj);
+			if (obj is GameObject gameObject) {
+				Host.destroyQueue.Add (gameObject);
+			} else if (obj != null) {
+				obj.destroyed = true;
+			}
 		}
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
@@ -145,6 +149,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Component {
 		internal bool awoken, started;
+		public bool enabled = true;
 
 		public void StartCoroutine (IEnumerator routine) {
 			Host.Step (new Host.Routine { owner = this, body = routine });
@@ -238,6 +243,8 @@ namespace UnityEngine {
 		internal static List<GameObject> destroyQueue = new List<GameObject> ();
 		static List<Routine> routines = new List<Routine> ();
 		public static bool quit;
+		// Fixed physics steps in a frame: more than one where a frame runs long.
+		public static int fixedSteps = 1;
 
 		// Replaces the running scene, as loading a scene does; prefabs are left out of it.
 		public static void Load (params GameObject[] roots) {
@@ -287,7 +294,7 @@ namespace UnityEngine {
 
 		static void Each (string message) {
 			foreach (MonoBehaviour behaviour in Active<MonoBehaviour> ()) {
-				if (behaviour.started && behaviour.gameObject.activeInHierarchy) {
+				if (behaviour.started && behaviour.enabled && behaviour.gameObject.activeInHierarchy) {
 					behaviour.Send (message);
 				}
 			}
@@ -320,8 +327,10 @@ namespace UnityEngine {
 				behaviour.started = true;
 				behaviour.Send ("Start");
 			}
-			Each ("FixedUpdate");
-			Physics ();
+			for (int step = 0; step < fixedSteps; step++) {
+				Each ("FixedUpdate");
+				Physics ();
+			}
 			Each ("Update");
 			Resume (r => r.wait is WaitForSeconds ? Time.time >= r.until - 0.001f : r.wait == null && frame > r.frame);
 			Resume (r => r.wait is WaitForEndOfFrame);

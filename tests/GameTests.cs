@@ -17,6 +17,7 @@ public class GameTests {
 		CultureInfo.CurrentUICulture = new CultureInfo ("en-US");
 		Application.persistentDataPath = Directory.CreateTempSubdirectory ().FullName;
 		Console.SetOut (output);
+		Host.fixedSteps = 1;
 		scene.Load ();
 	}
 
@@ -138,6 +139,9 @@ public class GameTests {
 		Assert.Contains ("sound: suc_1", shown);
 		Assert.Contains ("count: 1 |", shown);
 		Assert.EndsWith ("bottle: (0.00, -0.20, 1.00)" + Environment.NewLine, shown);
+		Host.fixedSteps = 3;
+		Assert.Contains ("count: 2 |", Land ());
+		Assert.Single (scene.gameScreen.transform);
 	}
 
 	[Fact]
@@ -145,6 +149,10 @@ public class GameTests {
 		Run ("tap play", "tap bottle1");
 		Assert.Contains ("screen: gameMenu shareMenu | locks: 3 4 6 | count_share: 0 | back: on", Miss ());
 		Assert.DoesNotContain ("sound: flip", Run ("swipe 0 400", "wait 0.1"));
+		Host.fixedSteps = 3;
+		Run ("tap repeat");
+		Miss ();
+		Assert.Single (scene.gameScreen.transform);
 	}
 
 	[Fact]
