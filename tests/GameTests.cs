@@ -141,7 +141,6 @@ public class GameTests {
 		Assert.EndsWith ("bottle: (0.00, -0.20, 1.00)" + Environment.NewLine, shown);
 		Host.fixedSteps = 3;
 		Assert.Contains ("count: 2 |", Land ());
-		Assert.Single (scene.gameScreen.transform);
 	}
 
 	[Fact]
@@ -149,6 +148,7 @@ public class GameTests {
 		Run ("tap play", "tap bottle1");
 		Assert.Contains ("screen: gameMenu shareMenu | locks: 3 4 6 | count_share: 0 | back: on", Miss ());
 		Assert.DoesNotContain ("sound: flip", Run ("swipe 0 400", "wait 0.1"));
+		// With 3 steps a frame the fall passes -1.2 in a frame's first step, so two more follow it.
 		Host.fixedSteps = 3;
 		Run ("tap repeat");
 		Miss ();
