@@ -254,12 +254,12 @@ public class MainController : MonoBehaviour {
 	private void AddBottle(){
 
 		Vector3 spawnVector = new Vector3 (0, -0.2f, 1);
-		GameObject rocket = (GameObject)Instantiate(bottles[choose-1],spawnVector, Quaternion.identity);
-		rocket.GetComponent<Rigidbody> ().isKinematic = true;
-		rocket.name = "bottle"+allBottles.Count;
-		rocket.transform.SetParent(GetComponent<ScreenController>().gameScreen.transform);
+		GameObject bottleObject = (GameObject)Instantiate(bottles[choose-1],spawnVector, Quaternion.identity);
+		bottleObject.GetComponent<Rigidbody> ().isKinematic = true;
+		bottleObject.name = "bottle"+allBottles.Count;
+		bottleObject.transform.SetParent(GetComponent<ScreenController>().gameScreen.transform);
 		Bottle obj = new Bottle ();
-		obj.bottle = rocket;
+		obj.bottle = bottleObject;
 		allBottles.Add (obj);
 
 
